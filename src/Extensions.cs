@@ -102,14 +102,13 @@ namespace SplashDemo.Infrastructure
                     lambda = Expression.Lambda(binaryExpression, parameter);
                     break;
                 case "cn":
-                    // Uses value as passed, not the converted constant; the Contains(string)
-                    // lookup relies on string having one such overload.
-                    binaryExpression = Expression.Call(me, typeof(string).GetMethod("Contains"), Expression.Constant(value));
+                    // Uses value as passed, not the converted constant.
+                    binaryExpression = Expression.Call(me, typeof(string).GetMethod("Contains", new Type[] { typeof(string) }), Expression.Constant(value));
                     lambda = Expression.Lambda(binaryExpression, parameter);
                     break;
 
                 case "nc":
-                    binaryExpression = Expression.Not(Expression.Call(me, typeof(string).GetMethod("Contains"), Expression.Constant(value)));
+                    binaryExpression = Expression.Not(Expression.Call(me, typeof(string).GetMethod("Contains", new Type[] { typeof(string) }), Expression.Constant(value)));
                     lambda = Expression.Lambda(binaryExpression, parameter);
                     break;
                 case "bw":
