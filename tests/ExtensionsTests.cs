@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SplashDemo.Infrastructure;
 using Xunit;
 
 namespace SplashDemo.Infrastructure.Tests
