@@ -70,7 +70,7 @@ namespace SplashDemo.Infrastructure
 
             // The value is converted to the member's type so the comparison nodes see matching
             // operand types; a value that cannot convert makes ChangeType throw.
-            var constant = Expression.Constant(Convert.ChangeType(value, me.Type));
+            var constant = Expression.Constant(Convert.ChangeType(value, Nullable.GetUnderlyingType(me.Type) ?? me.Type), me.Type);
             Expression binaryExpression = null;
             LambdaExpression lambda = null;
 

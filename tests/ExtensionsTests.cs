@@ -16,6 +16,7 @@ namespace SplashDemo.Infrastructure.Tests
         {
             public string Name { get; set; }
             public int Age { get; set; }
+            public int? Rank { get; set; }
             public Home Home { get; set; }
         }
 
@@ -24,7 +25,7 @@ namespace SplashDemo.Infrastructure.Tests
             return new List<Person>
             {
                 new Person { Name = "Tom", Age = 40, Home = new Home { Name = "Paris" } },
-                new Person { Name = "Ann", Age = 25, Home = new Home { Name = "Oslo" } },
+                new Person { Name = "Ann", Age = 25, Rank = 2, Home = new Home { Name = "Oslo" } },
                 new Person { Name = "Olga", Age = 35, Home = new Home { Name = "Oslo" } },
                 new Person { Name = "Bob", Age = 30, Home = new Home { Name = "Rome" } },
             }.AsQueryable();
@@ -85,6 +86,7 @@ namespace SplashDemo.Infrastructure.Tests
         [InlineData("Name", "m", "ew", "Tom")]
         [InlineData("Name", "m", "en", "Ann,Olga,Bob")]
         [InlineData("Home.Name", "Oslo", "eq", "Ann,Olga")]
+        [InlineData("Rank", "2", "eq", "Ann")]
         public void FilterByKeepsMatchingItems(string column, string value, string operation, string expected)
         {
             Assert.Equal(expected, Names(People().FilterBy(column, value, operation)));
